@@ -1,0 +1,9 @@
+namespace Tangle.Ledger.Wallet
+{
+	/// <summary>
+	/// Marks what a ledger holds as its token; no member is called through it.
+	/// </summary>
+	public interface IToken
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Tangle.Ledger.Wallet
+{
+	public class TokenBase : MonoBehaviour, IToken
+	{
+	}
+}
