@@ -38,7 +38,18 @@ namespace Atavism
 	/// <summary>Ties a GameObject to its world object.</summary>
 	public class AtavismNode : MonoBehaviour
 	{
-		public OID Oid { get; set; }
+		private OID _oid;
+
+		/// <summary>Setting it makes this object the node of that oid.</summary>
+		public OID Oid
+		{
+			get => _oid;
+			set
+			{
+				_oid = value;
+				ClientAPI._nodes[value.ToLong()] = new AtavismObjectNode { GameObject = gameObject };
+			}
+		}
 	}
 
 	public class ClientAPI
@@ -46,11 +57,17 @@ namespace Atavism
 		public static ClientAPI Instance { get; } = new ClientAPI();
 		public static AtavismWorldManager WorldManager { get; } = new AtavismWorldManager();
 
+		internal static readonly Dictionary<long, AtavismObjectNode> _nodes = new Dictionary<long, AtavismObjectNode>();
+		internal static long _playerOid;
+
 		public string characterSceneName;
 
 		public static List<CharacterEntry> GetCharacterEntries() => new List<CharacterEntry>();
-		public static long GetPlayerOid() => 0;
-		public static AtavismObjectNode GetObjectNode(long oid) => null;
+
+		/// <summary>The oid of the character the player entered the world with.</summary>
+		public static long GetPlayerOid() => _playerOid;
+
+		public static AtavismObjectNode GetObjectNode(long oid) => _nodes.TryGetValue(oid, out var node) ? node : null;
 	}
 
 	public class AtavismEventData
@@ -59,13 +76,33 @@ namespace Atavism
 		public string[] eventArgs;
 	}
 
+	/// <summary>Sends the events the game server raises to the behaviours registered for them,
+	/// through their OnEvent(AtavismEventData).</summary>
 	public static class AtavismEventSystem
 	{
-		public static void RegisterEvent(string eventName, MonoBehaviour behaviour) { }
+		private static readonly List<(string eventName, MonoBehaviour behaviour)> _handlers = new List<(string, MonoBehaviour)>();
+
+		public static void RegisterEvent(string eventName, MonoBehaviour behaviour) => _handlers.Add((eventName, behaviour));
+
+		public static void DispatchEvent(string eventName, string[] args)
+		{
+			var data = new AtavismEventData { eventType = eventName, eventArgs = args };
+			foreach (var (name, behaviour) in _handlers.ToArray())
+			{
+				if (name == eventName && behaviour != null)
+				{
+					behaviour.GetType().GetMethod("OnEvent")?.Invoke(behaviour, new object[] { data });
+				}
+			}
+		}
 	}
 
+	/// <summary>Coordinated effects are art; running one logs its name and source.</summary>
 	public static class CoordinatedEffectSystem
 	{
-		public static void ExecuteCoordinatedEffect(string coordEffectName, Dictionary<string, object> props) { }
+		public static void ExecuteCoordinatedEffect(string coordEffectName, Dictionary<string, object> props)
+		{
+			Debug.Log($"Coordinated effect {coordEffectName} from {props["sourceOID"]}");
+		}
 	}
 }
