@@ -31,8 +31,8 @@ namespace Atavism
 		}
 
 		/// <summary>
-		/// Rebuilds the entries from typeids. modularStats must keep at least one child, because
-		/// that child is copied as the template for every positive id.
+		/// Rebuilds the entries under modularStats from typeids. Its first child is copied as the
+		/// template for every positive id, so it needs at least one child.
 		/// </summary>
 		public void BuildPanel(List<int> typeids)
 		{
@@ -64,7 +64,7 @@ namespace Atavism
 					AtavismInventoryItem itemTemplate = AtavismClient.Instance.ItemTemplateManager.ClientItemTemplate(tid);
 
 					//create the fields
-					UGUIAtavismSlot newSlot = Instantiate(modularStats.transform.GetChild(0), modularStats.transform.GetChild(0).parent.parent)
+					UGUIAtavismSlot newSlot = Instantiate(modularStats.transform.GetChild(0), modularStats.transform)
 						.transform.GetChild(0).GetComponent<UGUIAtavismSlot>();
 
 

@@ -1,11 +1,13 @@
 // Replacement of the Atavism client's UI panel base and the inventory and world building types
 // that the panels read.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Atavism
 {
+	/// <summary>Base of the UI windows: a shown panel is active, and its close button hides it.</summary>
 	public class UGUIPanel : MonoBehaviour
 	{
 		public RectTransform TargetWindow;
@@ -15,16 +17,31 @@ namespace Atavism
 
 		public bool IsActive { get; set; }
 
-		protected virtual void Start() { }
-		public virtual void SetPanelName(string title) { }
-		public virtual void Activate(object arg) { }
-		public void UpdateCloseButton() { }
+		private void OnEnable() { IsActive = true; }
+		private void OnDisable() { IsActive = false; }
+
+		protected virtual void Start()
+		{
+			if (UGUICloseButton != null)
+				UGUICloseButton.onClick.AddListener(() => gameObject.SetActive(false));
+		}
+
+		public virtual void SetPanelName(string title) { Title.text = title; }
+		public virtual void Activate(object arg) { gameObject.SetActive(true); }
+
+		/// <summary>Shows the close button while the panel is active.</summary>
+		public void UpdateCloseButton()
+		{
+			if (UGUICloseButton != null)
+				UGUICloseButton.gameObject.SetActive(IsActive);
+		}
 	}
 
 	public class UGUIManager
 	{
 		public static UGUIManager Instance { get; } = new UGUIManager();
 
+		/// <summary>The UI canvas's scale factor, which the host's canvas sets.</summary>
 		public float GetCanvasScaleFactor { get; set; } = 1f;
 	}
 
@@ -36,7 +53,10 @@ namespace Atavism
 
 	public class ItemTemplateManager
 	{
-		public AtavismInventoryItem ClientItemTemplate(int templateId) => null;
+		/// <summary>The item templates the game server sent, by template id.</summary>
+		internal readonly Dictionary<int, AtavismInventoryItem> _templates = new Dictionary<int, AtavismInventoryItem>();
+
+		public AtavismInventoryItem ClientItemTemplate(int templateId) => _templates.TryGetValue(templateId, out var item) ? item : null;
 	}
 
 	public class AtavismClient
