@@ -69,7 +69,7 @@ public class AutomaticCharacterSelection : MonoBehaviour
         try
         {
             CharacterSelectionCreationManager.Instance.StartCharacterCreation();
-            _characterRaceSlot.SetRace(22);
+            _characterRaceSlot.SetRace(_raceId);
             _characterRaceSlot.SelectRace();
 
             // Generate username randomly

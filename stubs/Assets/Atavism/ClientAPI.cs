@@ -1,6 +1,8 @@
 // Replacement of the Atavism client's API and object types that the scripts call.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Atavism
 {
@@ -15,6 +17,7 @@ namespace Atavism
 		public override string ToString() => _value.ToString();
 	}
 
+	/// <summary>A character of the account: characterId (OID), characterName, race.</summary>
 	public class CharacterEntry : Dictionary<string, object>
 	{
 	}
@@ -25,6 +28,7 @@ namespace Atavism
 
 	public class AtavismWorldManager
 	{
+		/// <summary>True once the world scene Play loads has loaded.</summary>
 		public bool sceneLoaded { get; set; }
 	}
 
@@ -60,9 +64,12 @@ namespace Atavism
 		internal static readonly Dictionary<long, AtavismObjectNode> _nodes = new Dictionary<long, AtavismObjectNode>();
 		internal static long _playerOid;
 
-		public string characterSceneName;
+		public string characterSceneName = "CharacterSelection";
 
-		public static List<CharacterEntry> GetCharacterEntries() => new List<CharacterEntry>();
+		static ClientAPI() => SceneManager.sceneLoaded += (scene, mode) => WorldManager.sceneLoaded |= scene.name == GameServer.WorldSceneName;
+
+		/// <summary>The characters of the account logged in.</summary>
+		public static List<CharacterEntry> GetCharacterEntries() => GameServer.Characters.Select(c => c.ToEntry()).ToList();
 
 		/// <summary>The oid of the character the player entered the world with.</summary>
 		public static long GetPlayerOid() => _playerOid;
