@@ -302,8 +302,8 @@ public class VelvovexPlayerSpaceMovement : MonoBehaviour
 
     public Transform mountSocket;
     public string characterSocket;
-    private GameObject mountCoordEffect;
-    private GameObject dismountCoordEffect;
+    [SerializeField] private GameObject mountCoordEffect;
+    [SerializeField] private GameObject dismountCoordEffect;
     private long riderOid;
     /// <summary>
     /// Must be called before StartDismount, because Update reads riderOid when it unparents the

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>The host's part in the tests.</summary>
+internal static class Host
+{
+    /// <summary>Sets a serialized field, as a scene does.</summary>
+    internal static void Set(object target, string field, object value)
+    {
+        var f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.True(f.IsDefined(typeof(SerializeField)));
+        f.SetValue(target, value);
+    }
+
+    /// <summary>What Debug.Log writes while the action runs.</summary>
+    internal static string Log(Action action)
+    {
+        var o = Console.Out;
+        var w = new StringWriter();
+        Console.SetOut(w);
+        try { action(); } finally { Console.SetOut(o); }
+        return w.ToString();
+    }
+}
+
+public class SceneTests
+{
+    public SceneTests() => PlayerLoop.Reset();
+
+    [Fact]
+    public void LoadSolarSystemLoadsItsSceneAdditivelyOnce()
+    {
+        var loads = new List<(string, LoadSceneMode)>();
+        SceneManager.sceneLoaded += (s, m) => loads.Add((s.name, m));
+        var go = new GameObject("loader");
+        go.SetActive(false);
+        var loader = go.AddComponent<LoadSolarSystem>();
+        Host.Set(loader, "solarSystemScene", "Solar");
+        go.SetActive(true);
+        PlayerLoop.Run(0.1f);
+        Assert.Equal(new[] { ("Solar", LoadSceneMode.Additive) }, loads);
+        Assert.Equal(2, SceneManager.sceneCount);
+        Assert.True(SceneManager.GetSceneAt(1).isLoaded);
+        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Assert.Contains("Scene has already been loaded.", Host.Log(() => loader.LoadSceneAsync("Solar")));
+        PlayerLoop.Run(0.1f);
+        Assert.Single(loads);
+        Assert.Equal(2, SceneManager.sceneCount);
+    }
+
+    [Fact]
+    public void SceneUnloaderUnloadsItsSceneWithItsObjects()
+    {
+        GameObject ship = null, part = null;
+        SceneManager.sceneLoaded += (s, m) =>
+        {
+            ship = new GameObject("ship");
+            part = new GameObject("part");
+            part.transform.SetParent(ship.transform);
+        };
+        SceneManager.LoadSceneAsync("Ship", LoadSceneMode.Additive);
+        PlayerLoop.Frame();
+        var keep = new GameObject("keep");
+        var unloader = new GameObject("unloader").AddComponent<SceneUnloader>();
+        Host.Set(unloader, "sceneToUnload", "Ship");
+        PlayerLoop.Run(0.1f);
+        Assert.True(ship == null && part == null);
+        Assert.True(keep != null && unloader != null);
+        Assert.Equal(1, SceneManager.sceneCount);
+        Assert.Equal("", SceneManager.GetSceneAt(0).name);
+    }
+}
