@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -36,7 +37,8 @@ public class SceneTests
     public void LoadSolarSystemLoadsItsSceneAdditivelyOnce()
     {
         var loads = new List<(string, LoadSceneMode)>();
-        SceneManager.sceneLoaded += (s, m) => loads.Add((s.name, m));
+        UnityAction<Scene, LoadSceneMode> record = (s, m) => loads.Add((s.name, m));
+        SceneManager.sceneLoaded += record;
         var go = new GameObject("loader");
         go.SetActive(false);
         var loader = go.AddComponent<LoadSolarSystem>();
@@ -49,6 +51,7 @@ public class SceneTests
         Assert.Equal("", SceneManager.GetActiveScene().name);
         Assert.Contains("Scene has already been loaded.", Host.Log(() => loader.LoadSceneAsync("Solar")));
         PlayerLoop.Run(0.1f);
+        SceneManager.sceneLoaded -= record;
         Assert.Single(loads);
         Assert.Equal(2, SceneManager.sceneCount);
     }
@@ -57,14 +60,16 @@ public class SceneTests
     public void SceneUnloaderUnloadsItsSceneWithItsObjects()
     {
         GameObject ship = null, part = null;
-        SceneManager.sceneLoaded += (s, m) =>
+        UnityAction<Scene, LoadSceneMode> fill = (s, m) =>
         {
             ship = new GameObject("ship");
             part = new GameObject("part");
             part.transform.SetParent(ship.transform);
         };
+        SceneManager.sceneLoaded += fill;
         SceneManager.LoadSceneAsync("Ship", LoadSceneMode.Additive);
         PlayerLoop.Frame();
+        SceneManager.sceneLoaded -= fill;
         var keep = new GameObject("keep");
         var unloader = new GameObject("unloader").AddComponent<SceneUnloader>();
         Host.Set(unloader, "sceneToUnload", "Ship");

@@ -115,7 +115,6 @@ namespace UnityEngine.SceneManagement
             _scenes.Clear();
             _pending.Clear();
             _filling = null;
-            sceneLoaded = null;
             _active = new Scene { _data = new SceneData { Name = "", Loaded = true } };
             _scenes.Add(_active);
         }
