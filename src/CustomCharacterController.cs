@@ -372,11 +372,11 @@ public class CustomCharacterController : BaseCharacterController, ICustomCharact
 		// Calculate the axis and angle of rotation
 		float rotationAngle = Vector3.SignedAngle(newForward, forwardTangent, _upDirection);
 
-		// Right mouse held, with or without left, turns the character toward the camera's facing;
-		// only angles above +1 degree are applied.
+		// Right mouse held, with or without left, turns the character toward the camera's facing
+		// when it is more than one degree off either way.
 		if ((Input.GetMouseButton(0) && Input.GetMouseButton(1)) || Input.GetMouseButton(1))
 		{
-			if (rotationAngle > 1)
+			if (Mathf.Abs(rotationAngle) > 1)
 			{
 				transform.RotateAround(planet.transform.position, _upDirection, rotationAngle);
 			}
@@ -406,6 +406,8 @@ public class CustomCharacterController : BaseCharacterController, ICustomCharact
 		try
 		{
 			Debug.Log("Camera Setup");
+			_yCamera = Camera.main.transform;
+			cameraSet = true;
 		} catch (System.Exception e)
 		{
 			Debug.Log(string.Format("[CustomCharacterController] {0}", e));

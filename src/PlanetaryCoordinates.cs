@@ -51,14 +51,16 @@ public class PlanetaryCoordinates : MonoBehaviour
     /// </summary>
     string ConvertToDMS(float angle)
     {
-        // FloorToInt rounds negatives down, so -12.5 shows as -13° 30' 0.00''.
+        // The sign comes first, then the size's parts, so -12.5 shows as -12° 30' 0.00''.
+        string sign = angle < 0 ? "-" : "";
+        angle = Mathf.Abs(angle);
         int degrees = Mathf.FloorToInt(angle);
         int minutes = Mathf.FloorToInt((angle - degrees) * 60);
         // For example, 45.5125 gives 45°, then 0.5125*60 = 30.75 gives 30', then 0.75*60 gives
         // 45.00''.
         float seconds = ((angle - degrees) * 60 - minutes) * 60;
 
-        return degrees.ToString() + "° " + minutes.ToString() + "' " + seconds.ToString("0.00") + "''";
+        return sign + degrees.ToString() + "° " + minutes.ToString() + "' " + seconds.ToString("0.00") + "''";
     }
 
     /// <summary>
