@@ -99,7 +99,7 @@ public class WalkingTests
         start = player.transform.position;
         PlayerLoop.Run(0.2f);
         Assert.InRange(Vector3.SignedAngle(forward, player.transform.forward, player.transform.up), 47.9f, 48.1f);
-        Assert.True(Vector3.Distance(start, player.transform.position) < 0.01f);
+        Assert.True((start - player.transform.position).magnitude < 0.01f);
 
         Input.SetAxis("Horizontal", 0);
         Input.SetKey(KeyCode.Q, true);

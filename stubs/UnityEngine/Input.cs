@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum KeyCode { C = 99, E = 101, P = 112, Q = 113 }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {

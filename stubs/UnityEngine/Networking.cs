@@ -67,7 +67,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
         public Result result { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, null);
         public static UnityWebRequest Post(string uri, WWWForm formData) => new UnityWebRequest(uri, formData);
@@ -88,9 +87,8 @@ namespace UnityEngine.Networking
                     return;
                 }
                 downloadHandler._data = await response.Content.ReadAsByteArrayAsync();
-                responseCode = (long)response.StatusCode;
                 result = response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
-                error = response.IsSuccessStatusCode ? null : $"HTTP/1.1 {responseCode} {response.ReasonPhrase}";
+                error = response.IsSuccessStatusCode ? null : $"HTTP/1.1 {(int)response.StatusCode} {response.ReasonPhrase}";
             });
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }

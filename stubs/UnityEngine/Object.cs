@@ -161,7 +161,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed);
         public T GetComponent<T>() => _components.OfType<T>().FirstOrDefault(c => !(c as Object)._destroyed);
-        public T[] GetComponents<T>() => _components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -266,8 +265,6 @@ namespace UnityEngine
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
-
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
 
         /// <summary>Calls the method of that name after time seconds.</summary>
         public void Invoke(string methodName, float time) => PlayerLoop.Invoke(this, methodName, time);

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public struct LayerMask
@@ -131,7 +130,7 @@ namespace UnityEngine
                 if (Enter(origin, dir, c - h, c + h, out float t) && t <= best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { collider = box, point = origin + dir * t, distance = t };
+                    hitInfo = new RaycastHit { collider = box, point = origin + dir * t };
                 }
             }
             return hitInfo.collider != null;
