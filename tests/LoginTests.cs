@@ -35,7 +35,7 @@ public class LoginTests
     {
         new GameObject("manager", typeof(CharacterSelectionCreationManager));
         var auto = new GameObject("auto", typeof(UGUICharacterSelectSlot), typeof(UGUICharacterRaceSlot)).AddComponent<AutomaticCharacterSelection>();
-        typeof(AutomaticCharacterSelection).GetField("_raceId", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(auto, 7);
+        Host.Set(auto, "_raceId", 7);
         return auto;
     }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Atavism;
 using TMPro;
 using UnityEngine;
@@ -12,10 +11,6 @@ using Xunit;
 public class PanelTests
 {
     public PanelTests() => PlayerLoop.Reset();
-
-    // As the inspector sets a serialized field.
-    private static void Set<T>(T target, string field, object value) =>
-        typeof(T).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 
     private static T Panel<T>() where T : UGUIPanel
     {
@@ -45,7 +40,7 @@ public class PanelTests
         var panel = Panel<DraggablePanel>();
         var scaler = (RectTransform)new GameObject("Scaler", typeof(RectTransform)).transform;
         scaler.sizeDelta = new Vector2(100, 50);
-        Set<DraggablePanel>(panel, "scaler", scaler);
+        Host.Set(panel, "scaler", scaler);
         AtavismClient.Instance.ClientToPixelFactor = 0.5f;
         panel.TargetWindow.localPosition = new Vector3(1, 2, 5);
         ((IDragHandler)panel).OnDrag(new PointerEventData { delta = new Vector2(10, -20) });
@@ -86,7 +81,7 @@ public class PanelTests
         var slot = new GameObject("Slot", typeof(UGUIAtavismSlot), typeof(UGUIAtavismSocket)).transform;
         slot.SetParent(new GameObject("Entry").transform);
         slot.parent.SetParent(stats);
-        Set<BuildObjStats>(panel, "modularStats", stats.gameObject);
+        Host.Set(panel, "modularStats", stats.gameObject);
         panel.gameObject.SetActive(false);
         panel.Activate(1);
         Assert.True(panel.gameObject.activeSelf);
@@ -121,8 +116,8 @@ public class PanelTests
         var popup = Panel<PartitionInfoPopup>();
         var title = popup.gameObject.AddComponent<Text>();
         var fields = Enumerable.Range(0, 7).Select(i => new GameObject().AddComponent<TMP_InputField>()).ToList();
-        Set<PartitionInfoPopup>(popup, "title", title);
-        Set<PartitionInfoPopup>(popup, "fields", fields);
+        Host.Set(popup, "title", title);
+        Host.Set(popup, "fields", fields);
         popup.gameObject.SetActive(false);
         var selection = new WorldSelection { select = 12 };
         var info = selection.record.info;

@@ -1,33 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Xunit;
-
-/// <summary>The host's part in the tests.</summary>
-internal static class Host
-{
-    /// <summary>Sets a serialized field, as a scene does.</summary>
-    internal static void Set(object target, string field, object value)
-    {
-        var f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
-        Assert.True(f.IsDefined(typeof(SerializeField)));
-        f.SetValue(target, value);
-    }
-
-    /// <summary>What Debug.Log writes while the action runs.</summary>
-    internal static string Log(Action action)
-    {
-        var o = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { action(); } finally { Console.SetOut(o); }
-        return w.ToString();
-    }
-}
 
 public class SceneTests
 {

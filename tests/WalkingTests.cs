@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Atavism;
 using SpaceGraphicsToolkit;
 using TMPro;
@@ -49,9 +48,6 @@ public class WalkingTests
         go.transform.position = _planet.transform.position + new Vector3(0, R + height, 0);
         return controller;
     }
-
-    private static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     /// <summary>The highest it gets in 1.5 s.</summary>
     private static float Top(Transform t)
@@ -236,9 +232,9 @@ public class WalkingTests
         var image = new GameObject("Image").AddComponent<RawImage>();
         var latitude = new GameObject("Lat").AddComponent<TextMeshProUGUI>();
         var longitude = new GameObject("Long").AddComponent<TextMeshProUGUI>();
-        Set(compass, "compassImage", image);
-        Set(compass, "latitude", latitude);
-        Set(compass, "longitude", longitude);
+        Host.Set(compass, "compassImage", image);
+        Host.Set(compass, "latitude", latitude);
+        Host.Set(compass, "longitude", longitude);
         compass.player = new GameObject("Player").transform;
         compass.playerCamera = new GameObject("Camera").transform;
         compass.planet = new GameObject("Planet").transform;

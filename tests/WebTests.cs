@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using Atavism;
 using Newtonsoft.Json;
@@ -55,9 +54,6 @@ public class WebTests : IDisposable
         }
     }
 
-    private static void Set(object target, Type type, string field, object value) =>
-        type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
     private static string Ask(DbConnector db, Action<DbConnector, Action<string>> request)
     {
         string answer = null;
@@ -107,7 +103,7 @@ public class WebTests : IDisposable
         var player = new GameObject("player");
         player.AddComponent<AtavismNode>().Oid = OID.fromLong(oid);
         player.AddComponent<DbConnector>();
-        Set(player.AddComponent<CustomAvatarLoader>(), typeof(CustomAvatarLoader), "_avatarIds", avatarIds.ToList());
+        Host.Set(player.AddComponent<CustomAvatarLoader>(), "_avatarIds", avatarIds.ToList());
         Until(() => player.transform.childCount > 0);
         return player;
     }
@@ -142,9 +138,9 @@ public class WebTests : IDisposable
     public void TR1NPCLoaderLoadsAServedCodeAndLogsAnUnknownOne()
     {
         var npc = new GameObject("npc").AddComponent<NpcLoader>();
-        Set(npc, typeof(TR1NPCLoader), "RPM_code", "blank-avatar-a");
+        Host.Set(npc, "RPM_code", "blank-avatar-a");
         var unknown = new GameObject("unknown").AddComponent<TR1NPCLoader>();
-        Set(unknown, typeof(TR1NPCLoader), "RPM_code", "nobody");
+        Host.Set(unknown, "RPM_code", "nobody");
         Until(() => npc.Avatar != null && _errors.ToString() != "");
         Assert.Equal("blank-avatar-a", npc.Avatar.name);
         Assert.Equal(new[] { "Armature", "Body", "Hair" }, Children(npc.Avatar));
@@ -158,7 +154,7 @@ public class WebTests : IDisposable
         var go = new GameObject("image");
         go.SetActive(false);
         var display = go.AddComponent<ImageDisplay>();
-        Set(display, typeof(ImageDisplay), "_url", url);
+        Host.Set(display, "_url", url);
         go.GetComponent<RawImage>().texture = texture;
         go.SetActive(true);
         return go.GetComponent<RawImage>();
