@@ -5,8 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Atavism;
@@ -17,10 +15,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // The web back end replacement, on a free loopback port.
-var probe = new TcpListener(IPAddress.Loopback, 0);
-probe.Start();
-var server = new WebServer(((IPEndPoint)probe.LocalEndpoint).Port);
-probe.Stop();
+var server = new WebServer(WebServer.FreePort());
 server.Start();
 Environment.SetEnvironmentVariable("STUBS_WEB_ROOT", server.Root);
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Atavism;
 using Newtonsoft.Json;
@@ -18,7 +16,7 @@ public class WebTests : IDisposable
     private readonly string _root = Environment.GetEnvironmentVariable("STUBS_WEB_ROOT");
     private readonly TextWriter _stderr = Console.Error;
     private readonly StringWriter _errors = new StringWriter();
-    private readonly WebServer _server = new WebServer(FreePort());
+    private readonly WebServer _server = new WebServer(WebServer.FreePort());
 
     public WebTests()
     {
@@ -33,15 +31,6 @@ public class WebTests : IDisposable
         _server.Stop();
         Environment.SetEnvironmentVariable("STUBS_WEB_ROOT", _root);
         Console.SetError(_stderr);
-    }
-
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     /// <summary>Runs frames while the requests travel, until done or about three seconds.</summary>
@@ -82,7 +71,7 @@ public class WebTests : IDisposable
     [Fact]
     public void DbConnectorSkipsCallbackWhenNothingListens()
     {
-        Environment.SetEnvironmentVariable("STUBS_WEB_ROOT", "http://127.0.0.1:" + FreePort());
+        Environment.SetEnvironmentVariable("STUBS_WEB_ROOT", "http://127.0.0.1:" + WebServer.FreePort());
         var called = false;
         new GameObject("db").AddComponent<DbConnector>().RequestRecords(_ => called = true);
         Until(() => called, 50);
