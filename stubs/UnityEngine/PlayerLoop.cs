@@ -15,7 +15,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; } = PlayerLoop.Step;
+        public static float deltaTime => PlayerLoop.Step;
         public static int frameCount { get; internal set; }
     }
 
@@ -40,7 +40,6 @@ namespace UnityEngine
             SynchronizationContext.SetSynchronizationContext(_context);
             _now += StepMicros;
             Time.time = _now / 1e6f;
-            Time.deltaTime = Step;
             Time.frameCount++;
             SceneManager.Update();
             foreach (var m in Live().Where(m => !m._started))
