@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Security;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using Pluck;
 using Tangle.Ledger;
 using Tangle.Ledger.Wallet;
@@ -70,7 +71,9 @@ public class CoreTests
     {
         var d = new Dictionary<string, string> { ["a"] = "1", ["b"] = "2" };
         Assert.Equal("{\n\"a\":\"1\",\n\"b\":\"2\"\n}", Json.ToJson(d));
-        Assert.Equal("{\n{\n\"a\":\"1\",\n\"b\":\"2\"\n}\n}", Json.ToJson(new List<Dictionary<string, string>> { d }));
+        Assert.Equal("[\n{\n\"a\":\"1\",\n\"b\":\"2\"\n},\n{\n\"a\":\"1\",\n\"b\":\"2\"\n}\n]", Json.ToJson(new List<Dictionary<string, string>> { d, d }));
+        var quoted = new Dictionary<string, string> { ["say \"hi\""] = "a\\b\nc" };
+        Assert.Equal(quoted, JsonConvert.DeserializeObject<Dictionary<string, string>>(Json.ToJson(quoted)));
         var json = new IRC30Token().SetName("Gold").SetSymbol("GLD").SetDecimals(6).ToJson();
         Assert.Contains("\"standard\":\"IRC30\",\"name\":\"Gold\",\"description\":null,\"symbol\":\"GLD\",\"decimals\":6", json);
     }

@@ -130,6 +130,7 @@ namespace Tangle.Utilities
     {
         [SerializeField] protected string _url = "";
         protected RawImage _image;
+        private Texture2D _downloaded;
         protected virtual void OnEnable()
         {
             _image = GetComponent<RawImage>();
@@ -144,10 +145,14 @@ namespace Tangle.Utilities
             if (request.webRequest.result == UnityWebRequest.Result.Success)
             {
                 var texture = DownloadHandlerTexture.GetContent(request.webRequest);
+                if (_downloaded != null)
+                    Destroy(_downloaded);
+                _downloaded = texture;
                 GetComponent<RawImage>().texture = texture;
             }
             else
                 Debug.LogError("Failed to download image: " + request.webRequest.error);
+            request.webRequest.Dispose();
         }
     }
     #endregion
@@ -218,27 +223,27 @@ namespace Tangle.Utilities
     public static class Json
     {
         /// <summary>
-        /// Keys and values are copied in as they are, between quotes.
+        /// Keys and values are written as escaped JSON strings.
         /// </summary>
         public static string ToJson(Dictionary<string, string> d)
         {
             string s = "{\n";
             foreach (KeyValuePair<string, string> pair in d)
             {
-                s += "\"" + pair.Key + "\":\"" + pair.Value + "\",\n";
+                s += JsonConvert.ToString(pair.Key) + ":" + JsonConvert.ToString(pair.Value) + ",\n";
             }
             // Drops the final ",\n" so the last pair has no trailing comma.
-            s = s.Substring(0, s.Length - 2) + "\n}";
+            s = s.TrimEnd(',', '\n') + "\n}";
             return s;
         }
         public static string ToJson(List<Dictionary<string, string>> l)
         {
-            string s = "{\n";
+            string s = "[\n";
             foreach (var d in l)
             {
-                s += ToJson(d) + "\n";
+                s += ToJson(d) + ",\n";
             }
-            s = s.Substring(0, s.Length - 1) + "\n}";
+            s = s.TrimEnd(',', '\n') + "\n]";
             return s;
         }
         /// <summary>
